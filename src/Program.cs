@@ -69,7 +69,7 @@ namespace multirom
             	
             	// Names are cut to 35 chars, so each 36-byte slot keeps a zero terminator.
             	for (int j = 0; j < names[i].Length && j < 35; ++j)
-            		rom[idx + j] = (byte) names[i].ToCharArray()[j];
+            		rom[idx + j] = (byte) names[i][j];
             	
             	idx += 36;
             }
